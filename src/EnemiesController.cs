@@ -80,8 +80,8 @@ public class EnemiesController : MonoBehaviour
         
         sr.material = matWhite;
 
-        // Only an exact 0 triggers death, so the damage values must divide the health evenly.
-        if (vida == 0)
+        // Death runs on the hit that takes health to 0 or below; later hits only reset the flash.
+        if (vida <= 0 && vida + daño > 0)
         {
             ResetMaterial();
             Muerte();
@@ -119,7 +119,7 @@ public class EnemiesController : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-     private void OnFrawGizmos()
+     private void OnDrawGizmos()
     {
         Color color = Color.red;
         Gizmos.color = color;
@@ -131,12 +131,11 @@ public class EnemiesController : MonoBehaviour
     // Metodo que implementa el funcionamiento del enemigo ( moverse hacia el cerdo/personaje)
     void MoveEnemy()
     {
-       Vector3 position = new Vector3(transform.position.x, transform.position.y, 0);
+       Vector3 direction = new Vector3(rb.velocity.x, rb.velocity.y, 0);
 
-       // These parameters are set from the world position, not from the velocity.
-       animator.SetFloat("Horizontal",position.x);
-       animator.SetFloat("Vertical",position.y);
-       animator.SetFloat("Magnitude",position.magnitude);
+       animator.SetFloat("Horizontal",direction.x);
+       animator.SetFloat("Vertical",direction.y);
+       animator.SetFloat("Magnitude",direction.magnitude);
 
         if (target != null)
         {

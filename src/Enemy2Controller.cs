@@ -69,8 +69,8 @@ public class Enemy2Controller : MonoBehaviour
         
         sr.material = matWhite;
 
-        // Only exactly 0 health triggers death; overshooting below 0 leaves it alive.
-        if (vida == 0)
+        // Death runs on the hit that takes health to 0 or below; later hits only reset the flash.
+        if (vida <= 0 && vida + daño > 0)
         {
             ResetMaterial();
             Muerte();
@@ -108,11 +108,11 @@ public class Enemy2Controller : MonoBehaviour
     // Metodo que implementa el funcionamiento del enemigo ( moverse hacia el cerdo/personaje)
     void MoveEnemy()
     {
-       Vector3 position = new Vector3(transform.position.x, transform.position.y, 0);
+       Vector3 direction = new Vector3(rb.velocity.x, rb.velocity.y, 0);
 
-       animator.SetFloat("Horizontal",position.x);
-       animator.SetFloat("Vertical",position.y);
-       animator.SetFloat("Magnitude",position.magnitude);
+       animator.SetFloat("Horizontal",direction.x);
+       animator.SetFloat("Vertical",direction.y);
+       animator.SetFloat("Magnitude",direction.magnitude);
 
         if (target != null)
         {

@@ -85,8 +85,8 @@ public class combatePlayer : MonoBehaviour
         sr.material = matWhite;
         hearts();
         
-        // Death runs only when health lands exactly on 0; a value below 0 only resets the flash.
-        if (vida == 0)
+        // Death runs on the hit that takes health to 0 or below; later hits only reset the flash.
+        if (vida <= 0 && vida + daño > 0)
         {
             ResetMaterial();
             Muerte();
@@ -120,45 +120,45 @@ public class combatePlayer : MonoBehaviour
         heart4animator = heart4.GetComponent<Animator>();
         heart5animator = heart5.GetComponent<Animator>();
 
-        // Each band of about 20 health removes half a heart, starting with heart 5; 170 health
-        // half-empties heart 5. Values on a band edge, such as 159 or 140, trigger nothing.
-        if (vida > 160 && vida < 180)
+        // Each band of 20 health removes half a heart, starting with heart 5: 180 health
+        // half-empties heart 5 and 160 empties it.
+        if (vida > 160 && vida <= 180)
         {
             heart5animator.SetTrigger("heartHalf");
         }
-        else if (vida > 140 && vida < 159)
+        else if (vida > 140 && vida <= 160)
         {
             heart5animator.SetTrigger("heartEmpty");
         }
-        else if (vida > 120 && vida < 139)
+        else if (vida > 120 && vida <= 140)
         {
             heart4animator.SetTrigger("heartHalf");
         }
-        else if (vida > 100 && vida < 119)
+        else if (vida > 100 && vida <= 120)
         {
             heart4animator.SetTrigger("heartEmpty");
         }
-        else if (vida > 80 && vida < 99)
+        else if (vida > 80 && vida <= 100)
         {
             heart3animator.SetTrigger("heartHalf");
         }
-        else if (vida > 60 && vida < 79)
+        else if (vida > 60 && vida <= 80)
         {
             heart3animator.SetTrigger("heartEmpty");
         }
-        else if (vida > 40 && vida < 59)
+        else if (vida > 40 && vida <= 60)
         {
             heart2animator.SetTrigger("heartHalf");
         }
-        else if (vida > 20 && vida < 39)
+        else if (vida > 20 && vida <= 40)
         {
             heart2animator.SetTrigger("heartEmpty");
         }
-        else if (vida > 1 && vida < 19)
+        else if (vida > 0 && vida <= 20)
         {
             heart1animator.SetTrigger("heartHalf");
         }
-        else if (vida == 0)
+        else if (vida <= 0)
         {
             heart1animator.SetTrigger("heartEmpty");
         }
@@ -192,7 +192,7 @@ public class combatePlayer : MonoBehaviour
         SceneManager.LoadScene(5);
     }
 
-    private void OnFrawGizmos()
+    private void OnDrawGizmos()
     {
         Color color = Color.red;
         Gizmos.color = color;

@@ -10,7 +10,6 @@ public class horca : MonoBehaviour
     private void Awake()
     {   
 
-        // The Player is resolved at Awake, so this animator belongs to whoever holds the tag then.
         playerAnimator = GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>();
         armaHud = GameObject.Find("armaHud");
         armaHudAnimator = armaHud.GetComponent<Animator>();
@@ -20,6 +19,8 @@ public class horca : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            // The pitchfork goes to whoever touched it, pig or hen.
+            playerAnimator = other.GetComponent<Animator>();
             playerAnimator.SetBool("Horca", true);
             // Destroy takes effect at the end of the frame, so the HUD trigger below still runs.
             Destroy(gameObject);

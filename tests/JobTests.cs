@@ -242,6 +242,11 @@ public class JobTests
         Assert.True(Obj("Cerdo").GetComponent<Animator>().GetBool("Horca"));
         Assert.Contains("armaHud animation horca", Engine.log);
         Assert.Null(Obj("Horca"));
+        // La gallina que la toca se la lleva ella.
+        Juego.Iniciar(2);
+        Jugar("key RightShift", "axis Horizontal -1", "wait 1.6");
+        Assert.True(Obj("Gallina").GetComponent<Animator>().GetBool("Horca"));
+        Assert.False(Obj("Cerdo").GetComponent<Animator>().GetBool("Horca"));
     }
 
     [Fact]
@@ -276,20 +281,23 @@ public class JobTests
     }
 
     [Fact]
-    public void HeartsChangeInsideABandAndNotOnItsEdge()
+    public void HeartsChangeOnTheBandEdgesAndAHitPastZeroKillsOnce()
     {
         Juego.Iniciar(2);
         var cerdo = Obj("Cerdo").GetComponent<combatePlayer>();
         Jugar("wait 0.1");
-        cerdo.recibirDaño(30);
+        cerdo.recibirDaño(20);
         Assert.Contains("corazon5 animation heartHalf", Engine.log);
-        Engine.log.Clear();
-        cerdo.recibirDaño(11);
-        Assert.DoesNotContain(Engine.log, l => l.Contains("heart"));
+        cerdo.recibirDaño(20);
+        Assert.Contains("corazon5 animation heartEmpty", Engine.log);
+        cerdo.recibirDaño(170);
+        cerdo.recibirDaño(10);
+        Assert.Contains("corazon1 animation heartEmpty", Engine.log);
+        Assert.Single(Engine.log, "Cerdo animation Death");
     }
 
     [Fact]
-    public void OnlyExactlyZeroHealthKillsAnEnemy()
+    public void AHitPastZeroKillsAnEnemyOnce()
     {
         Juego.Iniciar(2);
         var granjero = Obj("Granjero").GetComponent<EnemiesController>();
@@ -297,10 +305,12 @@ public class JobTests
         Jugar("wait 0.1");
         granjero.TomarDaño(60);
         granjero.TomarDaño(60);
+        granjero.TomarDaño(60);
         tirador.TomarDaño(150);
+        Assert.Single(Engine.log, "Granjero animation Death");
+        Assert.Single(Engine.log, "Tirador animation Death");
         Jugar("wait 1");
-        Assert.DoesNotContain(Engine.log, l => l.EndsWith("animation Death"));
-        Assert.True(granjero.gameObject.activeInHierarchy && tirador.gameObject.activeInHierarchy);
+        Assert.False(granjero.gameObject.activeInHierarchy || tirador.gameObject.activeInHierarchy);
     }
 
     [Fact]
