@@ -105,7 +105,7 @@ public class EnemiesController : MonoBehaviour
     {
         animator.SetTrigger("Death");
         // Sound index 0 goes to this enemy type; Enemy2 uses 1.
-        soundManager.SeleccionAudio((int) 0,1f);
+        soundManager.SeleccionAudio(0,1f);
 
 
     }

@@ -94,7 +94,7 @@ public class Enemy2Controller : MonoBehaviour
     {
         animator.SetTrigger("Death");
         // Sound index 1 is this ranged enemy's death sound.
-        soundManager.SeleccionAudio((int) 1,1f);
+        soundManager.SeleccionAudio(1,1f);
 
     }
 
