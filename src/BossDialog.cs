@@ -18,8 +18,8 @@ public class BossDialog : MonoBehaviour
     private int lineIndex;
 
      void Start()
-    {   GameObject gameObject = Camera.main.gameObject;
-        musicaActual = gameObject.GetComponent<AudioSource>();
+    {
+        musicaActual = Camera.main.GetComponent<AudioSource>();
         soundManager = FindObjectOfType<SoundManager>();
     }
     private void Update()

@@ -121,8 +121,7 @@ public class EnemiesController : MonoBehaviour
 
      private void OnDrawGizmos()
     {
-        Color color = Color.red;
-        Gizmos.color = color;
+        Gizmos.color = Color.red;
         Gizmos.DrawWireSphere(controladorGolpe.position, radioGolpe);
     
     }
@@ -131,7 +130,7 @@ public class EnemiesController : MonoBehaviour
     // Metodo que implementa el funcionamiento del enemigo ( moverse hacia el cerdo/personaje)
     void MoveEnemy()
     {
-       Vector3 direction = new Vector3(rb.velocity.x, rb.velocity.y, 0);
+       Vector3 direction = rb.velocity;
 
        animator.SetFloat("Horizontal",direction.x);
        animator.SetFloat("Vertical",direction.y);

@@ -108,7 +108,7 @@ public class Enemy2Controller : MonoBehaviour
     // Metodo que implementa el funcionamiento del enemigo ( moverse hacia el cerdo/personaje)
     void MoveEnemy()
     {
-       Vector3 direction = new Vector3(rb.velocity.x, rb.velocity.y, 0);
+       Vector3 direction = rb.velocity;
 
        animator.SetFloat("Horizontal",direction.x);
        animator.SetFloat("Vertical",direction.y);

@@ -194,8 +194,7 @@ public class combatePlayer : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        Color color = Color.red;
-        Gizmos.color = color;
+        Gizmos.color = Color.red;
         Gizmos.DrawWireSphere(controladorGolpe.position, radioGolpe);
     
     }
