@@ -56,7 +56,7 @@ public class BossDialog : MonoBehaviour
     {
         // Indices 0 to 3 alternate speakers, even for the farmer box and odd for the pig box; the
         // fifth press ends the dialogue.
-        if (dialogueIndex < 4) // Cerdo + Vaca = 4 líneas de diálogo en total
+        if (dialogueIndex < 4) // Granjero + Cerdo = 4 líneas de diálogo en total
         {
             // Box and text arrays need at least two entries, indexed by speaker.
             SetActiveDialogueBox(dialogueIndex % 2);
@@ -74,13 +74,13 @@ public class BossDialog : MonoBehaviour
 
     private string GetDialogueLine(int characterIndex)
     {
-        string[] cerdoLines = new string[]
+        string[] granjeroLines = new string[]
         {
             "¿Qué haces fuera de tu jaula? Te has portado mal, has alterado a los demás animales, ¡y hasta has matado a mis compañeros! Eres un cerdo muy malo y hay que castigarte.",
             "¿Revolución? Eres un cerdo ridículo. No eres más mi propiedad, mi comida, mi chuleta, mi jamón... ¿Serán tus carrillos tan deliciosos como los de tus hermanos?"
         };
 
-        string[] vacaLines = new string[]
+        string[] cerdoLines = new string[]
         {
             "¡Inténtalo si puedes! Ahora que soy libre, no me someteré más a los humanos. Tengo a los demás animales de mi lado y la revolución ha comenzado.",
             "¡Cómo te atreves! Escapé de esta vida humillante y no descansaré hasta obtener venganza, por mí y por todos mis compañeros. Pagarás por tus acciones."
@@ -88,13 +88,13 @@ public class BossDialog : MonoBehaviour
 
         // Both indices step together, so lineIndex/2 and dialogueIndex/2 pick the same pair:
         // indices 0,1 give line 0 and 2,3 give line 1.
-        if (characterIndex == 0 && lineIndex / 2 < cerdoLines.Length)
+        if (characterIndex == 0 && lineIndex / 2 < granjeroLines.Length)
         {
-            return cerdoLines[lineIndex / 2];
+            return granjeroLines[lineIndex / 2];
         }
-        else if (characterIndex == 1 && dialogueIndex / 2 < vacaLines.Length)
+        else if (characterIndex == 1 && dialogueIndex / 2 < cerdoLines.Length)
         {
-            return vacaLines[dialogueIndex / 2];
+            return cerdoLines[dialogueIndex / 2];
         }
 
         return "Línea de diálogo no encontrada";
